@@ -1,0 +1,6 @@
+namespace HumanizedAutotyper.Core;
+
+public enum AppThemePreference
+{
+    Light
+}

@@ -1,0 +1,9 @@
+namespace HumanizedAutotyper.Core;
+
+public enum BreakDurationPreset
+{
+    FiveMinutes,
+    FifteenMinutes,
+    ThirtyMinutes,
+    OneHour
+}
