@@ -48,7 +48,7 @@ public sealed class AppSettings
     public AppSettings Normalized() => new()
     {
         SavedText = SavedText ?? string.Empty,
-        HotKey = HotKey?.Normalized(),
+        HotKey = (HotKey ?? HotKeySettings.Recommended).Normalized(),
         TimingProfile = (TimingProfile ?? Core.TimingProfile.Default).Normalized(),
         TypoSettings = (TypoSettings ?? Core.TypoSettings.Default).Normalized(),
         BreakSettings = (BreakSettings ?? BreakSettings.Default).Normalized(),

@@ -10,6 +10,7 @@ public sealed class SettingsNormalizationTests
         var settings = new AppSettings
         {
             SavedText = null!,
+            HotKey = null!,
             TimingProfile = null!,
             TypoSettings = null!,
             BreakSettings = null!,
@@ -18,6 +19,7 @@ public sealed class SettingsNormalizationTests
         }.Normalized();
 
         Assert.Equal(string.Empty, settings.SavedText);
+        Assert.NotNull(settings.HotKey);
         Assert.NotNull(settings.TimingProfile);
         Assert.NotNull(settings.TypoSettings);
         Assert.NotNull(settings.BreakSettings);
