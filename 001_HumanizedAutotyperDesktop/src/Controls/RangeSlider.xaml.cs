@@ -131,6 +131,8 @@ public partial class RangeSlider : UserControl
 
     /// <summary>
     /// The lower value may never pass the upper value, and both stay inside the effective bounds.
+    /// The upper value is clamped into the bounds first, since it can still lie below a Minimum
+    /// that was just raised, and Math.Clamp throws when its limits cross.
     /// </summary>
     private static object CoerceLowerValue(DependencyObject dependencyObject, object baseValue)
     {
@@ -138,7 +140,7 @@ public partial class RangeSlider : UserControl
         return Math.Clamp(
             (double)baseValue,
             slider.EffectiveMinimum,
-            Math.Min(slider.UpperValue, slider.EffectiveMaximum));
+            Math.Clamp(slider.UpperValue, slider.EffectiveMinimum, slider.EffectiveMaximum));
     }
 
     private static object CoerceUpperValue(DependencyObject dependencyObject, object baseValue)
