@@ -33,7 +33,8 @@ if (args.Length > 1)
         var response = await client.CaptureAsync(args[1], settings.AnalyticsInstallId ?? string.Empty, settings.License.TrialId ?? string.Empty);
         Console.WriteLine($"Trial email captured: contact key {response.ContactKey}");
     }
-    catch (HttpRequestException exception)
+    // Only an answer with a status is a refusal; a gateway that can't be reached is not.
+    catch (HttpRequestException exception) when (exception.StatusCode is not null)
     {
         Console.WriteLine($"The gateway refused the email: {exception.Message}");
     }
