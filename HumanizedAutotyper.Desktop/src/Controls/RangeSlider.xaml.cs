@@ -187,7 +187,7 @@ public partial class RangeSlider : UserControl
         e.Handled = true;
     }
 
-    private void LowerThumb_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+    private void LowerThumb_DragDelta(object sender, DragDeltaEventArgs e)
     {
         if (!IsEnabled)
         {
@@ -200,7 +200,7 @@ public partial class RangeSlider : UserControl
         LowerValue = Math.Min(Snap(XToValue(currentX + e.HorizontalChange)), UpperValue);
     }
 
-    private void UpperThumb_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+    private void UpperThumb_DragDelta(object sender, DragDeltaEventArgs e)
     {
         if (!IsEnabled)
         {
